@@ -3,7 +3,6 @@ using Microsoft.Win32;
 using System.IO;
 using System.Windows.Forms;
 using System.Text;
-using System.Web;
 
 namespace RepairSAP
 {
